@@ -1,0 +1,63 @@
+using UnityEngine;
+
+public class colorSet : MonoBehaviour
+{
+
+    float ran;
+    [Range(0, 360)]
+    public float color;
+
+    // Use this for initialization
+    void Start()
+    {
+        ran = color;
+        randomColor();
+        randomColorSkined();
+
+    }
+
+    void randomColor()
+    {
+
+        MeshFilter[] mesh;
+        mesh = GetComponentsInChildren<MeshFilter>();
+
+        for (int j = 0; j < mesh.Length; j++)
+        {
+            Color[] colors = new Color[mesh[j].mesh.vertices.Length];
+
+            for (int i = 0; i < mesh[j].mesh.vertexCount; i++)
+            {
+                colors[i] = new Color(ran / 255, 1, 1, 1);
+            }
+
+            mesh[j].mesh.colors = colors;
+        }
+    }
+
+    void randomColorSkined()
+    {
+        SkinnedMeshRenderer[] mesh;
+        mesh = GetComponentsInChildren<SkinnedMeshRenderer>();
+
+        for (int j = 0; j < mesh.Length; j++)
+        {
+            mesh[j].sharedMesh = Instantiate<Mesh>(mesh[j].sharedMesh);
+
+            Color[] colors = new Color[mesh[j].sharedMesh.vertices.Length];
+
+            for (int i = 0; i < mesh[j].sharedMesh.vertexCount; i++)
+            {
+                colors[i] = new Color(ran / 255, 1, 1, 1);
+            }
+
+            mesh[j].sharedMesh.colors = colors;
+        }
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

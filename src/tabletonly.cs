@@ -1,0 +1,29 @@
+using UnityEngine;
+
+public class tabletonly : MonoBehaviour {
+    public bool forTablet = true;
+	// Use this for initialization
+	void Start () {
+
+        float deviceDiagonalSizeInInches = Screen.height / Screen.dpi;
+        if (deviceDiagonalSizeInInches < 3.1)
+        {
+            if (forTablet)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+        else
+        {
+            if (!forTablet)
+            {
+                gameObject.SetActive(false);
+            }
+        }
+    }
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
