@@ -98,9 +98,9 @@ public class GameManager : MonoBehaviour {
 		
 		if(ModoDeJuego==levelMode.race)
 		{
-			// 0 means the last waypoint. Here finishPoint must be at least 1, since the finish
-			// faces the waypoint before it.
-			if(finishPoint==0) finishPoint=PlayerCar.puntos.Length-1;
+			// 0 means the last waypoint, before the empty entry that the closing newline leaves.
+			// Here finishPoint must be at least 1, since the finish faces the waypoint before it.
+			if(finishPoint==0) finishPoint=PlayerCar.puntos.Length-2;
 			meta.transform.position=PlayerCar.puntos[finishPoint];
 			meta.transform.LookAt(PlayerCar.puntos[finishPoint-1]);
 		}

@@ -422,7 +422,7 @@ public class PlayerCar : MonoBehaviour {
 		if(GameManager.gamemanager.editmode == true || finished)
 			return;
 
-		if(GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.pointtopoint)
+		if(GameManager.gamemanager.ModoDeJuego == GameManager.levelMode.race)
 		{
 
 			// Near the end, the respawn point is pulled back so it stays two points before the

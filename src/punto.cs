@@ -28,6 +28,7 @@ public class punto : MonoBehaviour
                 if ((car.point + 1) >= PlayerCar.puntos.Length)
                 {
                     car.point = 0;
+                    car.lap++;
                 }
                 car.pointv3 = PlayerCar.puntos[car.point] + new Vector3(Random.Range(-10, 10), 0, 0);
 
@@ -59,7 +60,7 @@ public class punto : MonoBehaviour
                 
             }
             else
-            if (car.point < mypunto)
+            if (car.point > mypunto)
             {
                 car.wrongway++;
                 if (car.wrongway >= 3)
