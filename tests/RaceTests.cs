@@ -23,7 +23,11 @@ public class RaceTests : SceneTest
         Assert.Equal(new Vector3(1000, 0, 0), gm.meta.transform.position);
         Assert.Equal(90, gm.meta.transform.eulerAngles.y, 2);
 
-        Open(() => (gm = Levels.Race(GameManager.levelMode.race), gm.startPoint = 4).Item1.finishPoint = 0, "level2");
+        Open(() =>
+        {
+            gm = Levels.Race(GameManager.levelMode.race);
+            (gm.startPoint, gm.finishPoint) = (4, 0);
+        }, "level2");
         Play(1);
         Transform cars = GameObject.Find("_Cars").transform;
         Assert.Equal(new Vector3(200, 0, 0), cars.position);
@@ -181,7 +185,8 @@ public class RaceTests : SceneTest
         }
         Assert.Equal((4, 2f), (human.point, human.wrongway));
         Drive(human, new Vector3(75, 0, 0));
-        Drive(human, new Vector3(100, 0, 0));
+        human.transform.position = new Vector3(100, 0.5f, 0);
+        Play(1);
         Assert.Equal((14, 0f), (human.point, human.wrongway));
         Assert.InRange(human.transform.position.x, 689, 710);
     }

@@ -147,6 +147,8 @@ namespace UnityEngine
         }
 
         public Transform parent { get => parentT; set => SetParent(value); }
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform p, bool worldPositionStays = true)
         {
