@@ -129,7 +129,6 @@ public static class Levels
 
 public static class Program
 {
-    static T Find<T>() => UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault();
     static string Text(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
     static string shownLevel;
@@ -148,8 +147,8 @@ public static class Program
         }
     }
 
-    static bool Level2Open() => Find<LevelButton>() != null &&
-        UnityEngine.Object.FindObjectsOfType<LevelButton>().Single(b => b.OpenLevel == "level2").GetComponent<Button>().interactable;
+    static LevelButton Button(string level) => UnityEngine.Object.FindObjectsOfType<LevelButton>().Single(b => b.OpenLevel == level);
+    static bool Level2Open() => Button("level2").GetComponent<Button>().interactable;
 
     public static void Main()
     {
@@ -159,20 +158,20 @@ public static class Program
         PlayUntil(() => Application.loadedLevelName == "menu");
         Engine.Frame();
         Console.WriteLine("menu: level 2 unlocked: " + Level2Open());
-        UnityEngine.Object.FindObjectsOfType<LevelButton>().Single(b => b.OpenLevel == "level1").openLevel();
+        Button("level1").openLevel();
         ShowLevel();
         PlayUntil(() => Application.loadedLevelName == "level1");
         Engine.Frame();
-        Find<GameManager>().setvertical(1);
+        GameManager.gamemanager.setvertical(1);
         GameObject finish = GameManager.gamemanager.FinishMenu;
         for (int frame = 0; !finish.activeSelf && frame < 5000; frame++)
         {
             Engine.Frame();
             if (frame % 50 == 0)
-                Console.WriteLine($"{Find<cuenta>().GetComponent<Image>().sprite?.name,-4} clock {Text("clock"),-8} {Text("position")}  progress {Text("progress")}");
+                Console.WriteLine($"{GameObject.Find("cuenta").GetComponent<Image>().sprite?.name,-4} clock {Text("clock"),-8} {Text("position")}  progress {Text("progress")}");
         }
         Console.WriteLine("finish: " + GameManager.gamemanager.textoFinal.text);
-        Find<GameManager>().setvertical(0);
+        GameManager.gamemanager.setvertical(0);
         Application.LoadLevel("menu");
         Engine.Frame();
         Console.WriteLine("menu: level 2 unlocked: " + Level2Open());

@@ -62,6 +62,7 @@ public class RaceTests : SceneTest
         Assert.Equal("n_1", SpriteUntil(1.5f));
         Assert.Equal(0, Cronometro.tiempo);
         Assert.Equal("go", SpriteUntil(0.5f));
+        Assert.Matches("^00:00:[0-9]{2}$", Text("clock"));
         Assert.Equal("n_3", SpriteUntil(-0.5f));
         Assert.Equal(0, count.color.a);
         Play(100);
