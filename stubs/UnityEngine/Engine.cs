@@ -66,7 +66,8 @@ namespace UnityEngine
             frame++;
             Time.deltaTime = 0.02f * Time.timeScale;
             Time.time += Time.deltaTime;
-            for (var fresh = Scripts().Where(b => !b.started).ToList(); fresh.Count > 0; fresh = Scripts().Where(b => !b.started).ToList())
+            List<MonoBehaviour> waiting() => Scripts().Where(b => !b.started).ToList();
+            for (var fresh = waiting(); fresh.Count > 0; fresh = waiting())
                 foreach (MonoBehaviour b in fresh) { b.started = true; Call(b, "Start", null); }
             List<MonoBehaviour> running() => Scripts().Where(b => b.started).ToList();
             if (Time.timeScale > 0)

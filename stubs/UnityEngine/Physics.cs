@@ -65,19 +65,21 @@ namespace UnityEngine
             var colliders = Engine.Components<Collider>().Where(c => c.enabled).ToList();
             var now = new HashSet<(Collider, Collider)>();
             bool[] moves = colliders.Select(c => c is CharacterController || c.GetComponentInParent<Rigidbody>() != null).ToArray();
+            Vector3[] centres = colliders.Select(c => c.transform.TransformPoint(c.center)).ToArray();
+            Vector3[] halves = colliders.Select(c => Vector3.Scale(c.size, c.transform.lossyScale) * 0.5f).ToArray();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = 0; moves[i] && j < colliders.Count; j++)
-                    if ((j > i || j < i && !moves[j]) && Overlap(colliders[i], colliders[j]))
+                    if ((j > i || j < i && !moves[j]) && Overlap(centres[i] - centres[j], halves[i], halves[j]))
                         now.Add(i < j ? (colliders[i], colliders[j]) : (colliders[j], colliders[i]));
             foreach (var pair in touching.Where(p => !now.Contains(p)).ToList()) Tell(pair, "Exit");
             foreach (var pair in now) Tell(pair, touching.Contains(pair) ? "Stay" : "Enter");
             touching = now;
         }
 
-        static bool Overlap(Collider a, Collider b)
+        // Axis-aligned boxes: d is the distance between the centres, ha and hb the half sizes.
+        static bool Overlap(Vector3 d, Vector3 ha, Vector3 hb)
         {
-            Vector3 d = a.transform.TransformPoint(a.center) - b.transform.TransformPoint(b.center);
-            Vector3 h = (Vector3.Scale(a.size, a.transform.lossyScale) + Vector3.Scale(b.size, b.transform.lossyScale)) * 0.5f;
+            Vector3 h = ha + hb;
             return Mathf.Abs(d.x) < Mathf.Abs(h.x) && Mathf.Abs(d.y) < Mathf.Abs(h.y) && Mathf.Abs(d.z) < Mathf.Abs(h.z);
         }
 
