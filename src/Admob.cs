@@ -9,6 +9,7 @@ public class Admob : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
+		if(interstitial!=null) interstitial.Destroy();
 		interstitial = new InterstitialAd(admobId);
 		// The static copy lets GameManager build and load a new interstitial without this
 		// component.

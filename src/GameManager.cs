@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 using System.Xml.Serialization;
 using UnityEngine.UI;
 
@@ -309,7 +310,7 @@ public class GameManager : MonoBehaviour {
 			string[] d=datos[i].Split(new char[] { ',' });
 			// Lines with fewer than three fields stay Vector3.zero.
 			if(d.Length>2)
-				PlayerCar.puntos[i]=new Vector3(float.Parse(d[0].Replace(",",string.Empty)),float.Parse(d[1].Replace(",",string.Empty)),float.Parse(d[2].Replace(",",string.Empty)));
+				PlayerCar.puntos[i]=new Vector3(float.Parse(d[0].Replace(",",string.Empty),CultureInfo.InvariantCulture),float.Parse(d[1].Replace(",",string.Empty),CultureInfo.InvariantCulture),float.Parse(d[2].Replace(",",string.Empty),CultureInfo.InvariantCulture));
 		}
 	}
 }

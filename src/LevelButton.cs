@@ -34,11 +34,11 @@ public class LevelButton : MonoBehaviour
 
 	{
 
-		// Unlocks only if the saved finish position for RequiredLevel is below posicionMinima; a
+		// Unlocks only if the saved finish position for RequiredLevel is at most posicionMinima; a
 		// missing key reads as 1000, so unplayed levels stay locked.
 		if(RequiredLevel != string.Empty && !unlockall.unlocked)
 
-			if(PlayerPrefs.GetInt(RequiredLevel, 1000) < posicionMinima)
+			if(PlayerPrefs.GetInt(RequiredLevel, 1000) <= posicionMinima)
 
 				GetComponent<Button>().interactable = true;
 			else

@@ -37,6 +37,11 @@ public class camara : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        Destroy(rt);
+    }
+
     // Update is called once per frame
     void LateUpdate()
     {

@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 
 public class createlevel : MonoBehaviour {
@@ -52,7 +53,7 @@ public class createlevel : MonoBehaviour {
 
 		for (int i = 0; i < lineas.Length; i++)
 		{
-			if (int.Parse (lineas [i]) > 0) 
+			if (lineas [i] != string.Empty && int.Parse (lineas [i]) > 0) 
 			{
 				levelpieza = (Transform)Instantiate (piezas [int.Parse (lineas [i]) - 1]);
 				levelpieza.parent = (Transform)(transform);
@@ -92,7 +93,7 @@ public class createlevel : MonoBehaviour {
             string[] valores = lines[i].Split(new char[] { ',' });
             if (valores.Length > 2)
             {
-                PlayerCar.puntos[i] = new Vector3(float.Parse(valores[0].Replace(",", string.Empty)), float.Parse(valores[1].Replace(",", string.Empty)), float.Parse(valores[2].Replace(",", string.Empty)));
+                PlayerCar.puntos[i] = new Vector3(float.Parse(valores[0].Replace(",", string.Empty), CultureInfo.InvariantCulture), float.Parse(valores[1].Replace(",", string.Empty), CultureInfo.InvariantCulture), float.Parse(valores[2].Replace(",", string.Empty), CultureInfo.InvariantCulture));
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -50,11 +51,19 @@ public class pointcreate : MonoBehaviour
     {
         if (createpoints)
         {
-            sw.WriteLine(string.Empty + pos.x+","+pos.y+","+pos.z);
+            sw.WriteLine(string.Empty + pos.x.ToString(CultureInfo.InvariantCulture)+","+pos.y.ToString(CultureInfo.InvariantCulture)+","+pos.z.ToString(CultureInfo.InvariantCulture));
         }
     }
 
     void OnApplicationQuit()
+    {
+        if (createpoints)
+        {
+            sw.Close();
+        }
+    }
+
+    void OnDestroy()
     {
         if (createpoints)
         {

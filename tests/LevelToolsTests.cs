@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +9,7 @@ public class LevelToolsTests : SceneTest
     [Fact]
     public void BuiltLevel()
     {
-        Folder("level1_Piezas", "2\n0\n1");
+        Folder("level1_Piezas", "2\n0\n1\n");
         var image = new Texture2D(4, 2);
         for (int x = 0; x < 4; x++) for (int y = 0; y < 2; y++) image.SetPixel(x, y, new Color(0.75f, 0, 0));
         createlevel fromList = null, fromFile = null;
@@ -20,7 +21,9 @@ public class LevelToolsTests : SceneTest
             (fromFile = Levels.Add<createlevel>("filed")).piezasDelNivel = string.Empty;
             foreach (createlevel level in new[] { fromList, fromFile }) (level.piezas, level.levelImagen) = (pieces, image);
         });
+        var output = Output();
         Play(1);
+        Assert.DoesNotContain("Error", output.ToString());
         string Layout(createlevel level) => string.Join(" ", Enumerable.Range(0, level.transform.childCount).Select(level.transform.GetChild).Select(p => p.name + "@" + p.localPosition.x));
         Assert.Equal("straight(Clone)@0 curve(Clone)@120", Layout(fromList));
         Assert.Equal("curve(Clone)@0 straight(Clone)@240", Layout(fromFile));
@@ -32,6 +35,7 @@ public class LevelToolsTests : SceneTest
     public void WaypointRecording()
     {
         Folder();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         Transform player = null;
         Open(() =>
         {
@@ -39,13 +43,13 @@ public class LevelToolsTests : SceneTest
             var recorder = Levels.Add<pointcreate>("recorder");
             (recorder.player, recorder.createpoints) = (player, true);
         });
-        foreach (Vector3 at in new[] { new Vector3(30, 0, 0), new Vector3(60, 0, 0), new Vector3(60, 0, 40), new Vector3(60, 0, 60) })
+        foreach (Vector3 at in new[] { new Vector3(30, 0, 0), new Vector3(60.5f, 0, 0), new Vector3(60, 0, 40), new Vector3(60, 0, 60) })
         {
             player.position = at;
             Play(1);
         }
         Engine.Quit();
-        Assert.Equal(new[] { "0,0,0", "60,0,0", "60,0,60" }, File.ReadAllLines("Assets/Resources/level1_Puntos.txt"));
+        Assert.Equal(new[] { "0,0,0", "60.5,0,0", "60,0,60" }, File.ReadAllLines("Assets/Resources/level1_Puntos.txt"));
     }
 
     [Fact]

@@ -33,8 +33,8 @@ public class MenuTests : SceneTest
     [Fact]
     public void LevelSelect()
     {
-        PlayerPrefs.SetInt("level1", 2);
-        PlayerPrefs.SetInt("level2", 3);
+        PlayerPrefs.SetInt("level1", 3);
+        PlayerPrefs.SetInt("level2", 4);
         Engine.AddScene("loading", () => { });
         LevelButton[] buttons = null;
         Open(() =>

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,9 +42,10 @@ public class RaceTests : SceneTest
         Folder();
         Assert.True(Race().editmode);
         Assert.Equal(301, PlayerCar.puntos.Length);
-        Folder("level2_Puntos", Track(12).Replace("\n100,0,0\n", "\nbad\n"));
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        Folder("level2_Puntos", Track(12).Replace("\n100,0,0\n", "\nbad\n").Replace("550,", "550.5,"));
         Assert.False(Race(level: "level2").editmode);
-        Assert.Equal(new Vector3(550, 0, 0), PlayerCar.puntos[11]);
+        Assert.Equal(new Vector3(550.5f, 0, 0), PlayerCar.puntos[11]);
         Assert.Equal(new[] { 1, 3, 4, 5, 6, 7, 8, 9, 10, 11 }, Markers);
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -12,6 +13,7 @@ public abstract class SceneTest : IDisposable
 {
     readonly string folder = Directory.GetCurrentDirectory();
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
 
     protected SceneTest()
     {
@@ -28,6 +30,7 @@ public abstract class SceneTest : IDisposable
     {
         Directory.SetCurrentDirectory(folder);
         Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
     }
 
     protected static void Play(int frames)
