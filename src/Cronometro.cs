@@ -17,7 +17,7 @@ public class Cronometro : MonoBehaviour {
 		// The clock stays frozen while the countdown is above 1 and once the player has won.
 		if(GameManager.count>1.0f || GameManager.finish) return; 
 		tiempo+=1*Time.deltaTime;
-		texto.text=""+(tiempo/60*0.01).ToString("F6").Substring(2,2)+":"+(tiempo%60*0.01).ToString("F6").Substring(2,2)+":"+(tiempo%1).ToString("F6").Substring(2,2);
+		texto.text=(tiempo/60*0.01).ToString("F6").Substring(2,2)+":"+(tiempo%60*0.01).ToString("F6").Substring(2,2)+":"+(tiempo%1).ToString("F6").Substring(2,2);
 		
 		
 	}

@@ -298,7 +298,7 @@ public class GameManager : MonoBehaviour {
 
 			for(int i=0;i<15000;i+=50)
 			{
-				t+=""+i+",0,0\n";
+				t+=i+",0,0\n";
 			}
 			
 			datos=t.Split(new char[] { '\n' });

@@ -51,8 +51,7 @@ public class camara : MonoBehaviour
             if (delay == frecuencia)
             {
                 delay = 0;
-                int t = 49 << 0;
-                cam.RenderToCubemap(rt, t);
+                cam.RenderToCubemap(rt, 49);
                 for (int i = 0; i < materialesConReflexion.Length; i++)
                 {
                     materialesConReflexion[i].SetTexture("_Cube", rt);

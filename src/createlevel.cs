@@ -55,8 +55,8 @@ public class createlevel : MonoBehaviour {
 		{
 			if (lineas [i] != string.Empty && int.Parse (lineas [i]) > 0) 
 			{
-				levelpieza = (Transform)Instantiate (piezas [int.Parse (lineas [i]) - 1]);
-				levelpieza.parent = (Transform)(transform);
+				levelpieza = Instantiate (piezas [int.Parse (lineas [i]) - 1]);
+				levelpieza.parent = transform;
 				levelpieza.transform.localPosition = new Vector3 (i*Tamano, 0, 0);
 			}
 		}
@@ -80,7 +80,7 @@ public class createlevel : MonoBehaviour {
             string pointstexto = string.Empty;
             for (int i = 0; i < 15000; i += 50)
             {
-                pointstexto = pointstexto + i + ",0"+",0"+"\n";
+                pointstexto = pointstexto + i + ",0,0\n";
             }
 
             lines = pointstexto.Split('\n');

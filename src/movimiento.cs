@@ -14,7 +14,7 @@ public class movimiento : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-		transform.Rotate (new Vector3 (0, 1 * 2 * Input.GetAxis("Horizontal"), 0));
+		transform.Rotate (new Vector3 (0, 2 * Input.GetAxis("Horizontal"), 0));
 		cc.SimpleMove (transform.forward*velocity);
 
 		velocity += Input.GetAxis ("Vertical")*0.025f;

@@ -51,7 +51,7 @@ public class pointcreate : MonoBehaviour
     {
         if (createpoints)
         {
-            sw.WriteLine(string.Empty + pos.x.ToString(CultureInfo.InvariantCulture)+","+pos.y.ToString(CultureInfo.InvariantCulture)+","+pos.z.ToString(CultureInfo.InvariantCulture));
+            sw.WriteLine(pos.x.ToString(CultureInfo.InvariantCulture)+","+pos.y.ToString(CultureInfo.InvariantCulture)+","+pos.z.ToString(CultureInfo.InvariantCulture));
         }
     }
 
