@@ -152,7 +152,7 @@ public class PlayerCar : MonoBehaviour {
 
 
 
-	private AudioSource aaudio;
+	private AudioSource audioSource;
 
 
 
@@ -197,22 +197,22 @@ public class PlayerCar : MonoBehaviour {
 		if(Human == false)
 		{
 
-			MeshRenderer[] tmr = GetComponentsInChildren<MeshRenderer>();
+			MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
 
-			for(int tt = 0 ; tt < tmr.Length ; tt++)
+			for(int i = 0 ; i < renderers.Length ; i++)
 			{
-				tmr[tt].shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-				tmr[tt].receiveShadows = false;
+				renderers[i].shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+				renderers[i].receiveShadows = false;
 
 			}
 		}
 		else
 		{
-			MeshRenderer[] tmr = GetComponentsInChildren<MeshRenderer>();
+			MeshRenderer[] renderers = GetComponentsInChildren<MeshRenderer>();
 
-			for(int tt = 0 ; tt < tmr.Length ; tt++)
+			for(int i = 0 ; i < renderers.Length ; i++)
 			{
-				tmr[tt].receiveShadows = false;
+				renderers[i].receiveShadows = false;
 			}
 
 		}
@@ -255,11 +255,11 @@ public class PlayerCar : MonoBehaviour {
 
 		carRigidbody.centerOfMass = new Vector3(0, -0.25f, 0);
 
-		aaudio = GetComponent<AudioSource>();
+		audioSource = GetComponent<AudioSource>();
 
 		if(Human == false)
 
-			aaudio.spatialBlend = 1;
+			audioSource.spatialBlend = 1;
 
 	}
 
@@ -720,13 +720,13 @@ public class PlayerCar : MonoBehaviour {
 
 			// The bottom-right third of the screen accelerates and the bottom-left third reverses.
 			// Reverse wins when both are touched.
-			foreach(Touch tt in Input.touches)
+			foreach(Touch touch in Input.touches)
 			{
 
-				if(tt.position.x > Screen.width - Screen.width / 3)
+				if(touch.position.x > Screen.width - Screen.width / 3)
 				{
 
-					if(tt.position.y < Screen.height / 3)
+					if(touch.position.y < Screen.height / 3)
 					{
 
 						throttle = 1;
@@ -735,10 +735,10 @@ public class PlayerCar : MonoBehaviour {
 
 				}
 
-				if(tt.position.x < Screen.width / 3)
+				if(touch.position.x < Screen.width / 3)
 				{
 
-					if(tt.position.y < Screen.height / 3)
+					if(touch.position.y < Screen.height / 3)
 					{
 
 						throttle = -1;
@@ -757,15 +757,15 @@ public class PlayerCar : MonoBehaviour {
 
 				vertical2S = 0f;
 
-				foreach(Touch tt in Input.touches)
+				foreach(Touch touch in Input.touches)
 				{
 
 					// The bottom-right eighth of the screen adds full throttle to the keyboard and
 					// UI input.
-					if(tt.position.x > Screen.width - Screen.width / 8)
+					if(touch.position.x > Screen.width - Screen.width / 8)
 					{
 
-						if(tt.position.y < Screen.height / 3)
+						if(touch.position.y < Screen.height / 3)
 						{
 
 							vertical2S = 1f;
@@ -846,7 +846,7 @@ public class PlayerCar : MonoBehaviour {
 	void engineSound()
 	{
 
-		if(null == aaudio)
+		if(null == audioSource)
 
 			return;
 
@@ -857,21 +857,21 @@ public class PlayerCar : MonoBehaviour {
 
 		gear = 1;
 
-		aaudio.mute = GameManager.mute || Time.timeScale == 0;
+		audioSource.mute = GameManager.mute || Time.timeScale == 0;
 
 		// Each higher gear divides by a larger factor, so pitch drops at every shift. E.g.
 		// maxSpeed 50 and speed 30 gives gear 4, 7.2/4 = 1.8, plus 0.5 when grounded = 2.3, times
 		// sonidoTono.
 		float tempPitch = mySpeed / maxSpeed * 12;
 
-		aaudio.pitch = tempPitch * 2;
+		audioSource.pitch = tempPitch * 2;
 
 		if(mySpeed > maxSpeed / 16)
 		{
 
-			aaudio.pitch = tempPitch;
+			audioSource.pitch = tempPitch;
 
-			aaudio.pitch *= 1f / 1.5f;
+			audioSource.pitch *= 1f / 1.5f;
 
 			gear = 2;
 		}
@@ -879,9 +879,9 @@ public class PlayerCar : MonoBehaviour {
 		if(mySpeed > maxSpeed / 4)
 		{
 
-			aaudio.pitch = tempPitch;
+			audioSource.pitch = tempPitch;
 
-			aaudio.pitch *= 1f / 3f;
+			audioSource.pitch *= 1f / 3f;
 
 			gear = 3;
 		}
@@ -889,9 +889,9 @@ public class PlayerCar : MonoBehaviour {
 		if(mySpeed > maxSpeed / 2)
 		{
 
-			aaudio.pitch = tempPitch;
+			audioSource.pitch = tempPitch;
 
-			aaudio.pitch *= 1f / 4f;
+			audioSource.pitch *= 1f / 4f;
 
 			gear = 4;
 		}
@@ -899,9 +899,9 @@ public class PlayerCar : MonoBehaviour {
 		if(mySpeed > maxSpeed / 1.41f)
 		{
 
-			aaudio.pitch = tempPitch;
+			audioSource.pitch = tempPitch;
 
-			aaudio.pitch *= 1f / 5f;
+			audioSource.pitch *= 1f / 5f;
 
 			gear = 5;
 		}
@@ -909,19 +909,19 @@ public class PlayerCar : MonoBehaviour {
 		if(mySpeed > maxSpeed / 1.18f)
 		{
 
-			aaudio.pitch = tempPitch;
+			audioSource.pitch = tempPitch;
 
-			aaudio.pitch *= 1f / 6f;
+			audioSource.pitch *= 1f / 6f;
 
 			gear = 6;
 		}
 
 		if(!IsGrounded)
 		{
-			aaudio.pitch += 0.5f;
+			audioSource.pitch += 0.5f;
 		}
-		aaudio.pitch += 0.5f;
-		aaudio.pitch *= sonidoTono;
+		audioSource.pitch += 0.5f;
+		audioSource.pitch *= sonidoTono;
 
 	}
 

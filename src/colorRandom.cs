@@ -7,7 +7,7 @@ public class colorRandom : MonoBehaviour {
 	void Start () {
         ran = Random.Range(25, 255);
         randomColor();
-        randomColorSkined();
+        randomColorSkinned();
 
     }
 
@@ -30,7 +30,7 @@ public class colorRandom : MonoBehaviour {
         }
     }
 
-    void randomColorSkined()
+    void randomColorSkinned()
     {
         SkinnedMeshRenderer[] mesh;
         mesh = GetComponentsInChildren<SkinnedMeshRenderer>();

@@ -3,20 +3,20 @@ using UnityEngine;
 public class colorSet : MonoBehaviour
 {
 
-    float ran;
+    float hue;
     [Range(0, 360)]
     public float color;
 
     // Use this for initialization
     void Start()
     {
-        ran = color;
-        randomColor();
-        randomColorSkined();
+        hue = color;
+        setColor();
+        setColorSkinned();
 
     }
 
-    void randomColor()
+    void setColor()
     {
 
         MeshFilter[] mesh;
@@ -28,14 +28,14 @@ public class colorSet : MonoBehaviour
 
             for (int i = 0; i < mesh[j].mesh.vertexCount; i++)
             {
-                colors[i] = new Color(ran / 255, 1, 1, 1);
+                colors[i] = new Color(hue / 255, 1, 1, 1);
             }
 
             mesh[j].mesh.colors = colors;
         }
     }
 
-    void randomColorSkined()
+    void setColorSkinned()
     {
         SkinnedMeshRenderer[] mesh;
         mesh = GetComponentsInChildren<SkinnedMeshRenderer>();
@@ -48,7 +48,7 @@ public class colorSet : MonoBehaviour
 
             for (int i = 0; i < mesh[j].sharedMesh.vertexCount; i++)
             {
-                colors[i] = new Color(ran / 255, 1, 1, 1);
+                colors[i] = new Color(hue / 255, 1, 1, 1);
             }
 
             mesh[j].sharedMesh.colors = colors;

@@ -5,8 +5,8 @@ public class tabletonly : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-        float deviceDiagonalSizeInInches = Screen.height / Screen.dpi;
-        if (deviceDiagonalSizeInInches < 3.1)
+        float deviceHeightInInches = Screen.height / Screen.dpi;
+        if (deviceHeightInInches < 3.1)
         {
             if (forTablet)
             {
